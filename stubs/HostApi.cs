@@ -1,0 +1,180 @@
+// Stand-in for the API of the host, the optics simulation program that loads this class. The host
+// itself cannot be had here: this file holds only the members that src/ calls, plus the least that
+// the example and the tests need to build a light path and hand an element a detected result.
+using System;
+using System.Collections.Generic;
+
+namespace VirtualLabAPI.Core.Common { }
+namespace VirtualLabAPI.Core.Documentation.Attributes { }
+namespace VirtualLabAPI.Core.Documentation.FunctionHelp.Detail { }
+namespace VirtualLabAPI.Core.Documentation.Global { }
+namespace VirtualLabAPI.Core.FieldRepresentations.LocallyPolarized.SpectralRepresentation { }
+namespace VirtualLabAPI.Core.FieldRepresentations.LocallyPolarized.SpectralTransmission { }
+namespace VirtualLabAPI.Core.FieldRepresentations.SpatialTransmission { }
+namespace VirtualLabAPI.Core.FieldRepresentations.Utilities { }
+namespace VirtualLabAPI.Core.Functions { }
+namespace VirtualLabAPI.Core.BasicFunctions { }
+namespace VirtualLabAPI.Core.CharacteristicValue { }
+namespace VirtualLabAPI.Core.Distributions { }
+namespace VirtualLabAPI.Core.ImagingElements.Utilities { }
+namespace VirtualLabAPI.Core.ImagingOptics { }
+namespace VirtualLabAPI.Core.LightPath.Parameters { }
+namespace VirtualLabAPI.Core.Numerics.Utilities { }
+namespace VirtualLabAPI.Core.Simulation.Analyzer { }
+namespace VirtualLabAPI.Lib.Base.FieldRepresentations.Globalized.Generic.Utilities { }
+namespace VirtualLabAPI.Lib.Base.FieldRepresentations.LocallyPolarized.SpatialDisplacement.RSoft { }
+namespace VirtualLabAPI.Lib.Base.FieldRepresentations.Utilities.CanonicalScalingConvention { }
+
+namespace VirtualLabAPI.Core.BasicDataTypes
+{
+    public class VectorD
+    {
+    }
+}
+
+namespace VirtualLabAPI.Core.Numerics
+{
+    public struct Complex
+    {
+        public double Real, Imaginary;
+
+        public Complex(double real, double imaginary)
+        {
+            Real = real;
+            Imaginary = imaginary;
+        }
+    }
+}
+
+namespace VirtualLabAPI.Core.Simulation
+{
+    public class SamplingParameters
+    {
+    }
+}
+
+namespace VirtualLabAPI.Core.FieldRepresentations
+{
+    public class ComplexAmplitude
+    {
+        public bool IsLocallyPolarized;
+
+        public ComplexAmplitude(bool isLocallyPolarized)
+        {
+            IsLocallyPolarized = isLocallyPolarized;
+        }
+    }
+
+    /// <summary>
+    /// A detected result that shows a field.
+    /// </summary>
+    public class ComplexAmplitudeView
+    {
+        public ComplexAmplitude ComplexAmplitude;
+
+        public ComplexAmplitudeView(ComplexAmplitude complexAmplitude)
+        {
+            ComplexAmplitude = complexAmplitude;
+        }
+    }
+}
+
+namespace VirtualLabAPI.Core.LightPath
+{
+    public enum ElementType { Source, Component, Screen, Detector }
+
+    public class DetectorResult
+    {
+        public object Data;
+    }
+
+    public class DetectorResultEventArgs : EventArgs
+    {
+        public DetectorResult DetectorResult;
+    }
+
+    public class LightPathElement
+    {
+        public ElementType Type;
+        /// <summary>
+        /// The element that feeds this one; null for a source.
+        /// </summary>
+        public LightPathElement Input;
+        /// <summary>
+        /// Whether a source is switched on.
+        /// </summary>
+        public bool Active = true;
+        public bool UseForParameterRun;
+        public event EventHandler<DetectorResultEventArgs> NewDetectorResult;
+
+        public LightPathElement(ElementType type, LightPathElement input)
+        {
+            Type = type;
+            Input = input;
+        }
+
+        /// <summary>
+        /// The host hands the element a detected result, which goes to its subscribers.
+        /// </summary>
+        public void Detect(object data)
+        {
+            if (NewDetectorResult != null)
+                NewDetectorResult(this, new DetectorResultEventArgs { DetectorResult = new DetectorResult { Data = data } });
+        }
+    }
+
+    /// <summary>
+    /// A light path holds its elements by index.
+    /// </summary>
+    public class Lightpath
+    {
+        private List<LightPathElement> elements = new List<LightPathElement>();
+
+        public int Add(LightPathElement element)
+        {
+            elements.Add(element);
+            return elements.Count - 1;
+        }
+
+        public int[] GetLPEsForGivenTypes(ElementType[] types, bool connectedToActiveSourceOnly)
+        {
+            List<int> found = new List<int>();
+            for (int i = 0; i < elements.Count; i++)
+                if (Array.IndexOf(types, elements[i].Type) >= 0 && (!connectedToActiveSourceOnly || IsLPEConnectedToActiveSource(i)))
+                    found.Add(i);
+            return found.ToArray();
+        }
+
+        /// <summary>
+        /// Follows the feeds back to the source and says whether it is switched on.
+        /// </summary>
+        public bool IsLPEConnectedToActiveSource(int index)
+        {
+            LightPathElement element = elements[index];
+            while (element.Input != null)
+                element = element.Input;
+            return element.Type == ElementType.Source && element.Active;
+        }
+
+        public LightPathElement GetLPEForGivenIndex(int index)
+        {
+            return elements[index];
+        }
+    }
+}
+
+namespace VirtualLabAPI
+{
+    public class DataDisplay
+    {
+        public void LogError(string message)
+        {
+            Console.Error.WriteLine(message);
+        }
+    }
+
+    public static class Globals
+    {
+        public static DataDisplay DataDisplay = new DataDisplay();
+    }
+}
