@@ -62,6 +62,12 @@ namespace Scenario507_Ring_Resonator
         { set { if (value != null && value.IsLocallyPolarized) throw new ArgumentException("The analysis is restricted for the simualtion of globally polarized fields"); _caPower_previous = value; }
           get { return _caPower_previous; } }
         private double conv;
+
+        public RingResonatorSimulationFoxLi(Lightpath lightpath)
+        {
+            iteratedLPDPower = lightpath;
+        }
+
         /// <summary>
         /// Call with true before the round trips and with false afterwards, so the handler is not
         /// registered twice.

@@ -1,6 +1,6 @@
-// Stand-in for the API of the host, the optics simulation program that loads this class. The host
-// itself cannot be had here: this file holds only the members that src/ calls, plus the least that
-// the example and the tests need to build a light path and hand an element a detected result.
+// Stand-in for the API of the host, the optics simulation program that loads this class, which
+// cannot be had here: the members that src/ calls, plus what the example and the tests need to
+// build a light path and hand an element a detected result.
 using System;
 using System.Collections.Generic;
 
@@ -36,12 +36,8 @@ namespace VirtualLabAPI.Core.Numerics
 {
     public struct Complex
     {
-        public double Real, Imaginary;
-
         public Complex(double real, double imaginary)
         {
-            Real = real;
-            Imaginary = imaginary;
         }
     }
 }
@@ -65,9 +61,6 @@ namespace VirtualLabAPI.Core.FieldRepresentations
         }
     }
 
-    /// <summary>
-    /// A detected result that shows a field.
-    /// </summary>
     public class ComplexAmplitudeView
     {
         public ComplexAmplitude ComplexAmplitude;
@@ -96,14 +89,8 @@ namespace VirtualLabAPI.Core.LightPath
     public class LightPathElement
     {
         public ElementType Type;
-        /// <summary>
-        /// The element that feeds this one; null for a source.
-        /// </summary>
-        public LightPathElement Input;
-        /// <summary>
-        /// Whether a source is switched on.
-        /// </summary>
-        public bool Active = true;
+        public LightPathElement Input; // feeds this element; null for a source
+        public bool Active = true; // a source can be switched off
         public bool UseForParameterRun;
         public event EventHandler<DetectorResultEventArgs> NewDetectorResult;
 
@@ -113,9 +100,7 @@ namespace VirtualLabAPI.Core.LightPath
             Input = input;
         }
 
-        /// <summary>
-        /// The host hands the element a detected result, which goes to its subscribers.
-        /// </summary>
+        // The host hands the element a detected result.
         public void Detect(object data)
         {
             if (NewDetectorResult != null)
@@ -123,31 +108,24 @@ namespace VirtualLabAPI.Core.LightPath
         }
     }
 
-    /// <summary>
-    /// A light path holds its elements by index.
-    /// </summary>
     public class Lightpath
     {
         private List<LightPathElement> elements = new List<LightPathElement>();
 
-        public int Add(LightPathElement element)
+        public void Add(LightPathElement element)
         {
             elements.Add(element);
-            return elements.Count - 1;
         }
 
-        public int[] GetLPEsForGivenTypes(ElementType[] types, bool connectedToActiveSourceOnly)
+        public int[] GetLPEsForGivenTypes(ElementType[] types, bool ignored)
         {
             List<int> found = new List<int>();
             for (int i = 0; i < elements.Count; i++)
-                if (Array.IndexOf(types, elements[i].Type) >= 0 && (!connectedToActiveSourceOnly || IsLPEConnectedToActiveSource(i)))
+                if (Array.IndexOf(types, elements[i].Type) >= 0)
                     found.Add(i);
             return found.ToArray();
         }
 
-        /// <summary>
-        /// Follows the feeds back to the source and says whether it is switched on.
-        /// </summary>
         public bool IsLPEConnectedToActiveSource(int index)
         {
             LightPathElement element = elements[index];
