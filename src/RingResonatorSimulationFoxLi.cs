@@ -113,10 +113,9 @@ namespace Scenario507_Ring_Resonator
             // flag unchanged.
             if (e.DetectorResult.Data is ComplexAmplitudeView)
             {
-                ComplexAmplitude tmp = (e.DetectorResult.Data as ComplexAmplitudeView).ComplexAmplitude;
                 // The setter throws for a locally polarized field, so the flag below stays false
                 // when such a result arrives.
-                CAPower = tmp;
+                CAPower = (e.DetectorResult.Data as ComplexAmplitudeView).ComplexAmplitude;
                 // Set only after a field was accepted; a later result overwrites the stored field
                 // before it is read.
                 _newResultPower = true;
